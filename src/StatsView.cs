@@ -2,6 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZendaRa;
 
+public class StatsContext : BaseContext
+{
+    public StatsContext() : base(new UIType("View/FightScene/StatsView"))
+    {
+    }
+}
+
 /// <summary>
 /// Result screen shown after a run. It shows the run's score and coins and keeps the stored high
 /// score. Time is paused while it is open.
