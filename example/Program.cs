@@ -11,7 +11,6 @@ foreach (var step in args)
 {
     Console.WriteLine("> " + step);
     var context = typeof(GameData).Assembly.GetTypes().FirstOrDefault(type => type.Name == step && typeof(BaseContext).IsAssignableFrom(type));
-    var screens = SceneManager.GetActiveScene().GetRootGameObjects().Where(root => root.activeInHierarchy && root.GetComponent<BaseView>() != null).ToList();
     if (context != null)
     {
         Singleton<ContextManager>.Instance.Push((BaseContext)Activator.CreateInstance(context));
@@ -27,7 +26,7 @@ foreach (var step in args)
     }
     else
     {
-        var button = screens.Select(screen => screen.transform.Find(step)?.GetComponent<Button>()).LastOrDefault(found => found != null);
+        var button = Screens().Select(screen => screen.transform.Find(step)?.GetComponent<Button>()).LastOrDefault(found => found != null);
         if (button == null)
         {
             Console.WriteLine("no button " + step);
@@ -35,7 +34,7 @@ foreach (var step in args)
         button?.Press();
     }
 
-    foreach (var screen in SceneManager.GetActiveScene().GetRootGameObjects().Where(root => root.activeInHierarchy && root.GetComponent<BaseView>() != null))
+    foreach (var screen in Screens())
     {
         Console.WriteLine("[" + screen.name + "]");
         Print(screen.transform, "");
@@ -43,6 +42,8 @@ foreach (var step in args)
     var profile = GameData.Instance.profileList[0];
     Console.WriteLine($"Gold={profile.Gold} AdsCount={profile.AdsCount} MainMissionProgress={profile.MainMissionProgress} currentStageId={GunBloodGameData.Instance.currentStageId} scene={SceneManager.GetActiveScene().name} timeScale={Time.timeScale} HighScore={PlayerPrefs.GetInt("HighScore")}");
 }
+
+static GameObject[] Screens() => SceneManager.GetActiveScene().GetRootGameObjects().Where(root => root.activeInHierarchy && root.GetComponent<BaseView>() != null).ToArray();
 
 static void Print(Transform parent, string path)
 {
