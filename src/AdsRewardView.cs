@@ -41,9 +41,9 @@ public class AdsRewardView : BaseView
             () =>
             {
                 AudioManager.Instance.PlayTone("UI_Click");
-                // Coins are granted only in adsFinshed, which is passed as the completion
+                // Coins are granted only in adsFinished, which is passed as the completion
                 // callback, not on the button press.
-                ZendaRa.PluginManager.Instance.ShowRewardAds(adsFinshed);
+                ZendaRa.PluginManager.Instance.ShowRewardAds(adsFinished);
             });
 
         no.onClick.AddListener(
@@ -76,7 +76,7 @@ public class AdsRewardView : BaseView
         base.OnResume(context);
     }
 
-    void adsFinshed()
+    void adsFinished()
     {
         // Records when the last ad reward was taken, under "stampKey".
         PlayerPrefs.SetInt("stampKey", TimeManager.Instance.TimeStamp);

@@ -15,7 +15,7 @@ public class GunBloodGameData : Singleton<GunBloodGameData>
     /// <summary>
     /// 无尽模式本局得分
     /// </summary>
-    public int EndlessTotalFuck;
+    public int EndlessTotalScore;
 }
 
 /// <summary>

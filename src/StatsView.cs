@@ -155,9 +155,9 @@ public class StatsView : ZendaRa.BaseView
         int highScore = 0;
         // Only a strictly higher score is saved and submitted. With 120 stored, a run of 150
         // writes 150; a run of 120 writes nothing.
-        if (GunBloodGameData.Instance.EndlessTotalFuck > PlayerPrefs.GetInt("HighScore"))
+        if (GunBloodGameData.Instance.EndlessTotalScore > PlayerPrefs.GetInt("HighScore"))
         {
-            highScore = GunBloodGameData.Instance.EndlessTotalFuck;
+            highScore = GunBloodGameData.Instance.EndlessTotalScore;
             PlayerPrefs.SetInt("HighScore", highScore);
             PluginManager.Instance.SubmitScore(highScore);
         }
@@ -167,6 +167,6 @@ public class StatsView : ZendaRa.BaseView
         }
 
         // Shows the run's own score, not the high score.
-        txt_score.text = GunBloodGameData.Instance.EndlessTotalFuck.ToString();
+        txt_score.text = GunBloodGameData.Instance.EndlessTotalScore.ToString();
     }
 }

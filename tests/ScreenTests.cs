@@ -72,7 +72,7 @@ public class ScreenTests
     {
         Reset();
         PlayerPrefs.SetInt("HighScore", 120);
-        (GunBloodGameData.Instance.EndlessTotalFuck, DropPackManager.Instance.totalGold) = (150, 37);
+        (GunBloodGameData.Instance.EndlessTotalScore, DropPackManager.Instance.totalGold) = (150, 37);
         Transform view = null;
         Assert.Contains("[leaderboard] score 150", Printed(() => view = Open(new StatsContext())));
         Assert.Equal(("37", "150", 150), (TextAt(view, "bg/img_reward/img_coin/Text"), TextAt(view, "bg/txt_scoretitle/txt_score"), PlayerPrefs.GetInt("HighScore")));
@@ -193,12 +193,12 @@ public class ScreenTests
     public void ResultWritesNothingUnlessScoreBeatsHighScore()
     {
         Reset();
-        GunBloodGameData.Instance.EndlessTotalFuck = 0;
+        GunBloodGameData.Instance.EndlessTotalScore = 0;
         Assert.DoesNotContain("[leaderboard]", Printed(() => Open(new StatsContext())));
         Assert.True(PlayerPrefs.HasKey("HighScore"));
         Reset();
         PlayerPrefs.SetInt("HighScore", 120);
-        GunBloodGameData.Instance.EndlessTotalFuck = 120;
+        GunBloodGameData.Instance.EndlessTotalScore = 120;
         Assert.DoesNotContain("[leaderboard]", Printed(() => Open(new StatsContext())));
         Assert.Equal(120, PlayerPrefs.GetInt("HighScore"));
     }

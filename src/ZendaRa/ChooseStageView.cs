@@ -78,18 +78,18 @@ namespace ZendaRa
             parentTran = transform.Find("stageScrollView/mask/content").transform;
             SpriteList = new List<Button>();
             string prefab = "View/HomeScene/stage_item";
-            List<global::StageData> storeItemDatas = global::GameData.Instance.stageDataList;
+            List<global::StageData> stageDatas = global::GameData.Instance.stageDataList;
             // Content height is count × (cell height + row spacing) / 5 + 80. For 50 stages with
             // cell 100 and spacing 20, that is 50 × 120 / 5 + 80 = 1280.
             parentTran.GetComponent<RectTransform>().sizeDelta =
                 new Vector2(parentTran.GetComponent<RectTransform>().sizeDelta.x,
-                    (storeItemDatas.Count * (parentTran.GetComponent<GridLayoutGroup>().cellSize.y + parentTran.GetComponent<GridLayoutGroup>().spacing.y)) / 5 + 80f);
+                    (stageDatas.Count * (parentTran.GetComponent<GridLayoutGroup>().cellSize.y + parentTran.GetComponent<GridLayoutGroup>().spacing.y)) / 5 + 80f);
             // Moves the content by half its height, less top padding, plus spacing. Height 1280,
             // padding 10 and spacing 20 give y = -650.
             parentTran.GetComponent<RectTransform>().anchoredPosition =
             new Vector3(parentTran.GetComponent<RectTransform>().anchoredPosition.x, -(parentTran.GetComponent<RectTransform>().sizeDelta.y / 2 - parentTran.GetComponent<GridLayoutGroup>().padding.top + parentTran.GetComponent<GridLayoutGroup>().spacing.y),
                 0);
-            for (int i = 0; i < storeItemDatas.Count; i++)
+            for (int i = 0; i < stageDatas.Count; i++)
             {
                 GameObject go = Resources.Load(prefab) as GameObject;
                 GameObject goc = GameObject.Instantiate(go, parentTran);
@@ -97,11 +97,11 @@ namespace ZendaRa
                 // its final place.
                 goc.transform.localScale = Vector3.one;
                 goc.transform.localPosition = Vector3.zero;
-                goc.GetComponent<global::StageItemManager>().Init(storeItemDatas[i].Id);
+                goc.GetComponent<global::StageItemManager>().Init(stageDatas[i].Id);
                 // This is a string comparison, so it matches numeric order only when both ids have
                 // the same number of digits. Buttons of stages up to the current one are collected
                 // in SpriteList.
-                if (storeItemDatas[i].Id.CompareTo(global::GunBloodGameData.Instance.currentStageId) <= 0)
+                if (stageDatas[i].Id.CompareTo(global::GunBloodGameData.Instance.currentStageId) <= 0)
                 {
                     SpriteList.Add(goc.transform.GetComponent<Button>());
                 }
