@@ -43,14 +43,14 @@ public class AdsRewardView : BaseView
                 AudioManager.Instance.PlayTone("UI_Click");
                 // Coins are granted only in adsFinished, which is passed as the completion
                 // callback, not on the button press.
-                ZendaRa.PluginManager.Instance.ShowRewardAds(adsFinished);
+                PluginManager.Instance.ShowRewardAds(adsFinished);
             });
 
         no.onClick.AddListener(
             () =>
             {
                 AudioManager.Instance.PlayTone("UI_Click");
-                ZendaRa.Singleton<ZendaRa.ContextManager>.Instance.Pop();
+                Singleton<ContextManager>.Instance.Pop();
             });
     }
 

@@ -138,7 +138,7 @@ public class BuyCoinView : BaseView
             () =>
             {
                 AudioManager.Instance.PlayTone("UI_Click");
-                ZendaRa.Singleton<ZendaRa.ContextManager>.Instance.Pop();
+                Singleton<ContextManager>.Instance.Pop();
             });
     }
 

@@ -13,7 +13,7 @@ public class StatsContext : BaseContext
 /// Result screen shown after a run. It shows the run's score and coins and keeps the stored high
 /// score. Time is paused while it is open.
 /// </summary>
-public class StatsView : ZendaRa.BaseView
+public class StatsView : BaseView
 {
     /// <summary>
     /// 标题文字
@@ -104,7 +104,7 @@ public class StatsView : ZendaRa.BaseView
         txt_makesure = transform.Find("bg/btn_makesure/Text").GetComponent<Text>();
         btn_makeSure = transform.Find("bg/btn_makesure").GetComponent<Button>();
 
-        btn_makeSure.gameObject.transform.Find("Text").GetComponent<Text>().text = LTLocalization.GetText("1018");
+        txt_makesure.text = LTLocalization.GetText("1018");
 
         // Chinese shows the text title; every other language shows the image title instead.
         switch (LTLocalization.LanguageType)
@@ -119,7 +119,7 @@ public class StatsView : ZendaRa.BaseView
                 break;
         }
 
-        txt_title.text = ZendaRa.LTLocalization.GetText("63");
+        txt_title.text = LTLocalization.GetText("63");
 
     }
 

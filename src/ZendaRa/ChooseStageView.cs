@@ -75,10 +75,10 @@ namespace ZendaRa
             equipBtn = transform.Find("equip").GetComponent<Button>();
             startBtn = transform.Find("start").GetComponent<Button>();
             close = transform.Find("return").GetComponent<Button>();
-            parentTran = transform.Find("stageScrollView/mask/content").transform;
+            parentTran = transform.Find("stageScrollView/mask/content");
             SpriteList = new List<Button>();
             string prefab = "View/HomeScene/stage_item";
-            List<global::StageData> stageDatas = global::GameData.Instance.stageDataList;
+            List<StageData> stageDatas = GameData.Instance.stageDataList;
             // Content height is count × (cell height + row spacing) / 5 + 80. For 50 stages with
             // cell 100 and spacing 20, that is 50 × 120 / 5 + 80 = 1280.
             parentTran.GetComponent<RectTransform>().sizeDelta =
@@ -97,13 +97,13 @@ namespace ZendaRa
                 // its final place.
                 goc.transform.localScale = Vector3.one;
                 goc.transform.localPosition = Vector3.zero;
-                goc.GetComponent<global::StageItemManager>().Init(stageDatas[i].Id);
+                goc.GetComponent<StageItemManager>().Init(stageDatas[i].Id);
                 // This is a string comparison, so it matches numeric order only when both ids have
                 // the same number of digits. Buttons of stages up to the current one are collected
                 // in SpriteList.
-                if (stageDatas[i].Id.CompareTo(global::GunBloodGameData.Instance.currentStageId) <= 0)
+                if (stageDatas[i].Id.CompareTo(GunBloodGameData.Instance.currentStageId) <= 0)
                 {
-                    SpriteList.Add(goc.transform.GetComponent<Button>());
+                    SpriteList.Add(goc.GetComponent<Button>());
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace ZendaRa
         void OnClickEquip()
         {
             AudioManager.Instance.PlayTone("UI_Click");
-            Singleton<ContextManager>.Instance.Push(new global::HomeSceneMainMenuContext());
+            Singleton<ContextManager>.Instance.Push(new HomeSceneMainMenuContext());
         }
 
         void OnClickStart()
@@ -126,7 +126,7 @@ namespace ZendaRa
             AudioManager.Instance.PlayTone("UI_Click");
             // Starts the main mission on currentStageId as it stands; this screen does not change
             // it.
-            global::GunBloodGameData.Instance.currentGameMode = global::GameMode.MainMission;
+            GunBloodGameData.Instance.currentGameMode = GameMode.MainMission;
             Singleton<SMSceneManager>.Instance.LoadScreen("FightScene");
         }
 
